@@ -57,6 +57,12 @@ public class GameTests {
 		Engine.Wait(200);
 	}
 
+	// Retry on the box: scene 1 anew.
+	void Retry() {
+		Program.Run("tap 187 409");
+		bird = UnityEngine.Object.FindObjectOfType<BirdController>();
+	}
+
 	[Fact]
 	public void MenuStartsRatesOpensOtherGamesAndQuits() {
 		Load(0);
@@ -174,14 +180,12 @@ public class GameTests {
 		Assert.Equal("3", bird.boxBestText.GetComponent<TextMesh>().text);
 		Assert.False(bird.newIcon.activeSelf);
 
-		Program.Run("tap 187 409");
-		bird = UnityEngine.Object.FindObjectOfType<BirdController>();
+		Retry();
 		Play(5);
 		Assert.Equal("5", bird.boxScoreText.GetComponent<TextMesh>().text);
 		Assert.True(bird.newIcon.activeSelf);
 
-		Program.Run("tap 187 409");
-		bird = UnityEngine.Object.FindObjectOfType<BirdController>();
+		Retry();
 		Play(2);
 		Assert.Equal("5", bird.boxBestText.GetComponent<TextMesh>().text);
 		Assert.False(bird.newIcon.activeSelf);
@@ -235,8 +239,7 @@ public class GameTests {
 		for (int game = 1; game <= 4; game++) {
 			Play(0);
 			Assert.Equal(game == 4 ? 1 : 0, Count("ad: interstitial shown"));
-			Program.Run("tap 187 409");
-			bird = UnityEngine.Object.FindObjectOfType<BirdController>();
+			Retry();
 		}
 	}
 

@@ -35,12 +35,10 @@ namespace UnityEngine {
 			return go;
 		}
 
+		// The scripts destroy only game objects.
 		public static void Destroy(Object obj) {
 			if (obj is GameObject) {
 				((GameObject)obj).Remove();
-			} else if (obj is Component) {
-				obj.destroyed = true;
-				((Component)obj).gameObject.components.Remove((Component)obj);
 			}
 		}
 

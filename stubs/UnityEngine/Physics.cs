@@ -80,8 +80,11 @@ namespace UnityEngine {
 				}
 				body.Step(dt);
 				BoxCollider2D a = go.GetComponent<BoxCollider2D>();
+				if (a == null) {
+					continue;
+				}
 				foreach (BoxCollider2D b in all) {
-					if (a == null || !a.enabled || !b.enabled || b.gameObject == go || !a.Touches(b)) {
+					if (!a.enabled || !b.enabled || b.gameObject == go || !a.Touches(b)) {
 						continue;
 					}
 					now.Add((a, b));
