@@ -29,9 +29,10 @@ public class GameOverController : MonoBehaviour {
 		}
 
 		// Pressing nudges the first hit collider by (0.5, -0.5) to look pressed and remembers it
-		// as the selection.
+		// as the selection; a press on no collider clears it.
 		if (Input.GetMouseButtonDown(0))
 		{
+			selectedObj = null;
 			Vector3 mousePosition = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 			RaycastHit2D[] hits = Physics2D.RaycastAll(mousePosition,Vector2.zero);
 			foreach (RaycastHit2D hit in hits) {
