@@ -26,16 +26,15 @@ public class Utils {
 	/// <param name="pos1">Position1.</param>
 	/// <param name="pos2">Position2.</param>
 	public static Vector3[] randomPos(Vector3 pos1, Vector3 pos2){
-		float RIAD = 17f;
+		float RADIUS = 17f;
 		float x1 = pos1.x;
 		float y1 = pos1.y;
 		float x2 = pos2.x;
 		float y2 = pos2.y;
 		float dy = (y2 - y1) / 4;
 		float dx = (x2 - x1) / 4;
-		float x_o1 = Random.Range(dx*1+x1-RIAD,dx*1+x1+RIAD);
-		float x_o2 = Random.Range(dx*3+x1-RIAD,dx*3+x1+RIAD);
-		Vector3[] eggs = new Vector3[] {new Vector3 (x_o1, dy * 1 + y1, 0f),new Vector3 (x_o2, dy * 3 + y1, 0f)};
-		return eggs;
+		float x_o1 = Random.Range(dx*1+x1-RADIUS,dx*1+x1+RADIUS);
+		float x_o2 = Random.Range(dx*3+x1-RADIUS,dx*3+x1+RADIUS);
+		return new Vector3[] {new Vector3 (x_o1, dy * 1 + y1, 0f),new Vector3 (x_o2, dy * 3 + y1, 0f)};
 	}
 }
