@@ -12,13 +12,13 @@ public class RateUtils {
 	/// While false, Rate and OtherGames open the Google Play links; set it to true to use the
 	/// samsungapps links instead.
 	/// </summary>
-	private static bool SAMSUMG=false;
+	private static bool SAMSUNG=false;
 	
 	/// <summary>
 	/// Open Google play.
 	/// </summary>
 	public static void Rate(){
-		if(SAMSUMG){
+		if(SAMSUNG){
 			Application.OpenURL(RateUrlSS);		
 		}else{
 			Application.OpenURL(RateUrl);		
@@ -29,7 +29,7 @@ public class RateUtils {
 	/// Other Games.
 	/// </summary>
 	public static void OtherGames(){
-		if(SAMSUMG){
+		if(SAMSUNG){
 			Application.OpenURL(OtherGamesUrlSS);		
 		}else{
 			Application.OpenURL(OtherGamesUrl);		
