@@ -23,7 +23,7 @@ public class BirdController : MonoBehaviour {
 	private bool hasShowOver;
 	private AudioSource wingSound;
 	private AudioSource hitSound;
-	private AudioSource showOver;
+	private AudioSource gameOverSound;
 	private AudioSource scoreSound;
 	/// <summary>
 	/// PlayerPrefs key that holds the best score; changing it makes earlier best scores unreadable.
@@ -65,7 +65,7 @@ public class BirdController : MonoBehaviour {
 		AudioSource[] sounds = this.GetComponents<AudioSource> ();
 		wingSound = sounds [0];
 		hitSound = sounds [1];
-		showOver = sounds [2];
+		gameOverSound = sounds [2];
 		scoreSound = sounds [3];
 		int n = Random.Range(0,wallPrefabs.Length);
 		wallPrefab = wallPrefabs [n];
@@ -233,8 +233,7 @@ public class BirdController : MonoBehaviour {
 		// The panel stays active once shown, so this block runs only once per crash.
 		if (!gameOverBox.activeSelf) {
 			// Removing the floor lets the bird fall to -400, where it is destroyed.
-			GameObject obj=GameObject.FindGameObjectWithTag("BackgroundBottom");
-			Destroy(obj);
+			Destroy(GameObject.FindGameObjectWithTag("BackgroundBottom"));
 			// Must run before initGameOverBox so the best text and the new icon reflect this run.
 			// On the very first game there is no key yet, so the score is stored and isnew stays
 			// false.
@@ -333,15 +332,15 @@ public class BirdController : MonoBehaviour {
 		// snaps to exactly that height.
 		float del_y=camera.transform.localPosition.y-this.transform.localPosition.y;
 		while (camera.transform.localPosition.y > Utils.GAME_OVER_BOX_Y) {
-			camera.transform.localPosition = new Vector3 (0, transform.transform.localPosition.y + del_y, -120f);
-			cloud.transform.localPosition=new Vector3 (0, transform.transform.localPosition.y + del_y,0);
+			camera.transform.localPosition = new Vector3 (0, transform.localPosition.y + del_y, -120f);
+			cloud.transform.localPosition=new Vector3 (0, transform.localPosition.y + del_y,0);
 			yield return Time.time;
 		}
 		camera.transform.localPosition=new Vector3 (camera.transform.localPosition.x, Utils.GAME_OVER_BOX_Y, camera.transform.localPosition.z);
 		// Keeps the game-over sound to one play per run.
 		if (!hasShowOver) {
 			hasShowOver=true;
-			showOver.Play ();		
+			gameOverSound.Play ();		
 		}
 	}
 
