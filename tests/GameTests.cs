@@ -6,7 +6,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// The jobs through the scripts in src/, in the scenes the start builds, with the start's typed commands
+// What the game does, through the scripts in src/, in the scenes the start builds, with the start's typed commands
 // at the README's screen points.
 public class GameTests {
 	StringWriter output = new StringWriter();
